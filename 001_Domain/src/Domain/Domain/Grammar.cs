@@ -21,7 +21,7 @@ namespace Domain
             PrefixOrLeafExpr = PrefixExpr | LeafExpr,
             UnaryExpr = PrefixOrLeafExpr,
             BinaryExpr = Node(UnaryExpr + WS + OneOrMore(binaryOp + WS + UnaryExpr + WS)),
-            Expr=Node(read|False|True|Integer|BinaryExpr|UnaryExpr|Identifier),
+            Expr=Node(BinaryExpr|read|False|True|Integer|UnaryExpr|Identifier),
             Block=Node(MatchString("begin") + WS + ZeroOrMore(RecCom+Eos)+WS + MatchString("end")),
             Eq=MatchString(":="),
             VarDecl = Node(Identifier+WS+Eq+ WS +Expr),

@@ -29,7 +29,7 @@ namespace Parser
 
         public static Rule BinaryExpr   = Node(UnaryExpr + WS + OneOrMore(binaryOp + WS + UnaryExpr + WS));
 
-        public static Rule Expr = Node(read | False | True | Integer | BinaryExpr | UnaryExpr | Identifier);
+        public static Rule Expr = Node(BinaryExpr | read | False | True | Integer | UnaryExpr | Identifier);
         public static Rule Block = Node(MatchString("begin") + WS + ZeroOrMore(RecCom + Eos) + WS + MatchString("end"));
 
         public static Rule Eq = MatchString(":=");

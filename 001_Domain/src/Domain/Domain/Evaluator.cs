@@ -38,7 +38,7 @@ namespace Domain
                 case "Else":
                     return Evaluate(n[0]);
                 case "Block":
-                    blockBuilder.Append(String.Format("( {0} )", Evaluate(n[0])));
+                    var blockBuilder = new StringBuilder(String.Format("( {0} )", Evaluate(n[0])));
                     for (int i = 1; i < n.Count; i++)
                     {
                         blockBuilder.Append("*");

@@ -54,11 +54,11 @@ namespace Translator
                 if (string.IsNullOrEmpty(str) || string.IsNullOrEmpty(args))
                     return;
                 var dict = new Dictionary<InputStrings, string>();
-                dict.Add(InputStrings.Head, lambdaEditor.Text);
-                dict.Add(InputStrings.Arguments, Arguments.Text);
+                dict.Add(InputStrings.expresion, lambdaEditor.Text);
+                dict.Add(InputStrings.args, Arguments.Text);
                 var res = translator.Execute(dict);
-                ExecutionResult.Text = res[OutputStrings.Result];
-                Logs.Text = res[OutputStrings.Logs];
+                ExecutionResult.Text = res[OutputStrings.result];
+                Logs.Text = res[OutputStrings.log];
             }
             catch (Exception)
             {

@@ -5,9 +5,6 @@ using Xunit;
 
 public class TranslatorTests
 {
-    const string read = "( ^ m => ^ i => ^ o => empty i then error else ( head i ! ( m ! tail i ! o ) ) )";
-    const string show = "( ^ v => ^ m => ^ i => ^ o => ( m ! i ! v & o ) )";
-
     // Translates the program and executes it on the arguments through reductor.exe.
     static Dictionary<OutputStrings, string> Execute(string program, string arguments)
     {
@@ -19,8 +16,10 @@ public class TranslatorTests
     [Fact]
     public void TranslatesAProgram()
     {
-        Assert.Equal(read + " * ( ^ v => ^ m => ^ i => ^ o => ( m[ x / v ] ! i ! o ) )*" +
-            "( ^ m => ^ i => ^ o => m[x] = unbound then error else ( m[x] ! ( m ! i ! o ) ) ) * " + show,
+        Assert.Equal("( ^ m => ^ i => ^ o => empty i then error else ( head i ! ( m ! tail i ! o ) ) ) * " +
+            "( ^ v => ^ m => ^ i => ^ o => ( m[ x / v ] ! i ! o ) )*" +
+            "( ^ m => ^ i => ^ o => m[x] = unbound then error else ( m[x] ! ( m ! i ! o ) ) ) * " +
+            "( ^ v => ^ m => ^ i => ^ o => ( m ! i ! v & o ) )",
             new Translator().Translate("x := read;\noutput x;\n"));
     }
 

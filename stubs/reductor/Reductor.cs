@@ -106,11 +106,8 @@ static class Reductor
         }
     }
 
-    public static object Bind(object memory, string name, object value)
-    {
-        if (memory == error || value == error || !(memory is Dictionary<string, object> m)) return error;
-        return new Dictionary<string, object>(m) { [name] = value };
-    }
+    public static object Bind(object memory, string name, object value) =>
+        memory is Dictionary<string, object> m && value != error ? new Dictionary<string, object>(m) { [name] = value } : error;
 
     static string Show(object value) => value switch
     {

@@ -24,9 +24,9 @@ public class InterpreterTests
         var program = "x := read;\ny := read;\ns := x + y;\noutput s;\nc := s = 1;\n" +
             "if (c) then begin output true; end else begin output false; end;\n" +
             "if (not(c)) then begin output 7; end;\n" +
-            "n := 0;\nwhile (not(n = 3)) begin n := n + 1; output n; end;\n";
-        Assert.Equal(new[] { "1", "True", "1", "2", "3" }, Run(program, "1", "0"));
-        Assert.Equal(new[] { "0", "False", "7", "1", "2", "3" }, Run(program, "0", "0"));
+            "n := 0;\nwhile (not(n = 3)) begin n := n + 1; output n; end;\noutput s + 1 + 1;\noutput nottrue;\n";
+        Assert.Equal(new[] { "1", "True", "1", "2", "3", "3", "False" }, Run(program, "1", "0"));
+        Assert.Equal(new[] { "0", "False", "7", "1", "2", "3", "2", "False" }, Run(program, "0", "0"));
     }
 
     [Fact]

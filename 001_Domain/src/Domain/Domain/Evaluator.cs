@@ -34,7 +34,7 @@ namespace Domain
                     return String.Format("{0} * ( ^ v => ^ m => ^ i => ^ o => ( m ! i ! v & o ) )", Evaluate(n[0]));
                 case "If":
                     var condExpr = n[0];
-                    return String.Format("{0} * {3} * ( ^ v => ^ m => ^ i => ^ o => v = true then {1} else {2} )", Evaluate(condExpr[0]), Evaluate(n[1]), Evaluate(n[2]),checkBool);
+                    return String.Format("{0} * {3} * ( ^ v => ^ m => ^ i => ^ o => v = true then {1} else {2} )", Evaluate(condExpr[0]), Evaluate(n[1]), n.Count == 3 ? Evaluate(n[2]) : "( ^ m => ^ i => ^ o => ( m ! i ! o ) )",checkBool);
                 case "Else":
                     return Evaluate(n[0]);
                 case "Block":
@@ -59,22 +59,26 @@ namespace Domain
                         case "Integer":
                             return String.Format("( ^ m => ^ i => ^ o => ( {0} ! ( m ! i ! o ) ) )", n.Text);
                         case "BinaryExpr":
-                            
-                            switch(n[0][1].Text)
+                            var left = Evaluate(n[0][0]);
+                            for (int k = 1; k < n[0].Count; k += 2)
+                            switch(n[0][k].Text)
                             {
                                 case "+":
-                                    return String.Format("( {0} * {2} * ( ^ v1 => {1} * {2} * ( ^ v2 => ( v1 + v2 ! ( m ! i ! o ) ) ) ) )",Evaluate(n[0][0]) ,Evaluate(n[0][2]), checkNum);
+                                    left = String.Format("( {0} * {2} * ( ^ v1 => {1} * {2} * ( ^ v2 => ( v1 + v2 ! ( m ! i ! o ) ) ) ) )",left ,Evaluate(n[0][k + 1]), checkNum);
+                                    break;
                                 case "=":
-                                    return String.Format("( {0} * ^ v1 => {1}  * ^ v2 => ( v1 = v2 ! ( m ! i ! o ) ) )",Evaluate(n[0][0]),Evaluate(n[0][2]));
+                                    left = String.Format("( {0} * ^ v1 => {1}  * ^ v2 => ( v1 = v2 ! ( m ! i ! o ) ) )",left,Evaluate(n[0][k + 1]));
+                                    break;
                                 default:
                                     throw new Exception("unsupported binary operation");
                             }
+                            return left;
                         case "PrefixExpr":
                             switch(n[0][0].Text)
                             {
                                 case "not":
                                     var operandExpr = n[0][1];
-                                    var v = Evaluate(operandExpr[0]);
+                                    var v = Evaluate(operandExpr.Label == "ParenExpr" ? operandExpr[0] : operandExpr);
                                     return String.Format("( {0} * {1} * ^ v => ( not v ! ( m ! i ! o ) ) )",v,checkBool);
                                 default:
                                     throw new Exception("unsupported unary operation");

@@ -97,33 +97,38 @@ namespace Parser
 
                         case "BinaryExpr":
                             //binary expr
-                            switch (n[0][1].Text)
+                            var left = Evaluate(n[0][0], state);
+                            for (int k = 1; k < n[0].Count; k += 2)
+                            switch (n[0][k].Text)
                             {
                                 case "+":
-                                    var exprs1 = Evaluate(n[0][0], state) as DomainPair;
-                                    var exprs2 = Evaluate(n[0][2], state) as DomainPair;
+                                    var exprs1 = left as DomainPair;
+                                    var exprs2 = Evaluate(n[0][k + 1], state) as DomainPair;
 
                                     if (exprs1.Fst is Num && exprs2.Fst is Num)
                                     {
                                         int sum = (exprs1.Fst as Num).Value + (exprs2.Fst as Num).Value;
-                                        return Utilities.result.Invoke(new Num(sum)).Invoke(state);
+                                        left = Utilities.result.Invoke(new Num(sum)).Invoke(state);
+                                        break;
                                     }
 
                                     return new Error(); // failed
 
                                 case "=":
-                                    var exprs3 = Evaluate(n[0][0], state) as DomainPair;
-                                    var exprs4 = Evaluate(n[0][2], state) as DomainPair;
+                                    var exprs3 = left as DomainPair;
+                                    var exprs4 = Evaluate(n[0][k + 1], state) as DomainPair;
 
                                     if (exprs3.Fst is Bool && exprs4.Fst is Bool)
                                     {
                                         bool res1 = (exprs3.Fst as Bool).Value == ((exprs4.Fst as Bool)).Value;
-                                        return Utilities.result.Invoke(new Bool(res1)).Invoke(state);
+                                        left = Utilities.result.Invoke(new Bool(res1)).Invoke(state);
+                                        break;
                                     }
                                     if (exprs3.Fst is Num && exprs4.Fst is Num)
                                     {
                                         bool res1 = (exprs3.Fst as Num).Value == ((exprs4.Fst as Num)).Value;
-                                        return Utilities.result.Invoke(new Bool(res1)).Invoke(state);
+                                        left = Utilities.result.Invoke(new Bool(res1)).Invoke(state);
+                                        break;
                                     }
 
                                     return new Error(); // failed
@@ -131,13 +136,14 @@ namespace Parser
                                 default:
                                     throw new Exception("unsupported binary operation");
                             }
+                            return left;
                         //prefix expr
                         case "PrefixExpr":
                             switch (n[0][0].Text)
                             {
                                 case "not":
                                     var prefixExpr3 = n[0][1];
-                                    var result = Evaluate(prefixExpr3[0], state) as DomainPair; //log eval
+                                    var result = Evaluate(prefixExpr3.Label == "ParenExpr" ? prefixExpr3[0] : prefixExpr3, state) as DomainPair; //log eval
                                     var result7 = Utilities.checkBool.Invoke(result.Fst).Invoke(state) as DomainPair;
 
                                     var o = result7.Fst as Bool;

@@ -30,7 +30,8 @@ namespace Domains
     public class DomainPair : Domain
     {
         public Domain Fst { get; }
-        public DomainPair(Domain fst, Domain snd) { Fst = fst; }
+        public Domain Snd { get; }
+        public DomainPair(Domain fst, Domain snd) { Fst = fst; Snd = snd; }
     }
 
     public class State : Domain

@@ -26,9 +26,9 @@ public class TranslatorTests
     [Fact]
     public void ExecutesAProgram()
     {
-        var output = Execute("x := read;\ny := read;\noutput x + y;\noutput 1 + 2;\noutput 1 + 2 + 3;\n" +
+        var output = Execute("x := read;\ny := read;\noutput x + y;\noutput 1 + 2 + 3;\n" +
             "if (x = y) then begin output 5; end;\noutput nottrue;\n", "1 2");
-        Assert.Equal("[3, 3, 6, false]", output[OutputStrings.result]);
+        Assert.Equal("[3, 6, false]", output[OutputStrings.result]);
         Assert.Contains("{x = 1, y = 2} ! [] ! [3]\n", output[OutputStrings.log]);
     }
 

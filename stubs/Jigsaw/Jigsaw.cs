@@ -1,5 +1,5 @@
 // Stand-in for Christopher Diggins' Jigsaw parsing library (namespace Diggins.Jigsaw), which no registry serves:
-// a small PEG parser with only the members that 001_Domain and 003_Jigsaw call.
+// a small PEG parser with only the members that Domain and Parser call.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -35,8 +35,7 @@ namespace Domain
 
         static Grammar()
         {
-            System.Type currentClass = typeof(Grammar);
-            InitGrammar(currentClass);
+            InitGrammar(typeof(Grammar));
         }
 
          public Grammar()

@@ -2,7 +2,7 @@ using Diggins.Jigsaw;
 
 namespace Parser
 {
-    public class FinalGrammar : SharedGrammar
+    public class Grammar : SharedGrammar
     {
         public static Rule RecExpr      = Recursive(() => Expr);
         public static Rule RecCom       = Recursive(() => Com);
@@ -49,10 +49,9 @@ namespace Parser
         public static Rule Program = Node(ZeroOrMore(Com + Eos));
 
 
-        static FinalGrammar()
+        static Grammar()
         {
-            var t = typeof(FinalGrammar);
-            InitGrammar(t);
+            InitGrammar(typeof(Grammar));
 
 
         }

@@ -47,7 +47,7 @@ namespace Parser
             reader.Close();
 
 
-            List<Node> ns = FinalGrammar.Program.Parse(code);
+            List<Node> ns = Grammar.Program.Parse(code);
             var state = new State() { Input = new Input(argConversion), Output = new Output(), Memory = new Memory() };
 
             //Eval

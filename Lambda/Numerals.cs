@@ -6,22 +6,18 @@ namespace Lambda
 	{
 		public static Func<dynamic, dynamic> zero = x => x(Combinators.K(Booleans.F))(Booleans.T);
 
-		//5a
 		public static Func<dynamic, Func<dynamic, Func<dynamic, Func<dynamic, dynamic>>>> plus =
 			m => n => f => x =>
 				m(f)(n(f)(x));
 
-		//5b
 		public static Func<dynamic, Func<dynamic, Func<dynamic, dynamic>>> mul =
 			m => n => f =>
 				n(m(f));
 
-		//5c
 		public static Func<dynamic, Func<dynamic, dynamic>> exp =
 			m => n =>
 				n(m);
 
-		//6a
 		public static Func<dynamic, Func<dynamic, Func<dynamic, dynamic>>> pred = n =>
 		   f => x =>
 			   n(new Func<dynamic, Func<dynamic, dynamic>>(g => h => h(g(f))))(Combinators.K(x))(Combinators.I);

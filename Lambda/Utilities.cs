@@ -28,11 +28,11 @@ namespace Lambda
         // auxiliary functions for handling memories.
         public static System.Func<State, Ide, Domain> IdentifierExpression =
             (s, i) => !Unbound(s, i) ?
-                        new DomainPair((Value)s.Memory.Value[getIdeByText(s, i)], (Domain)s) :
+                        new DomainPair(s.Memory.Value[getIdeByText(s, i)], s) :
                         new Error();
         public static System.Func<State, Domain> ReadExpression =
             s => !Null(s) ?
-                    new DomainPair((Value)Input.head(s.Input), (Domain)s) :
+                    new DomainPair(Input.head(s.Input), s) :
                     new Error();
         public static System.Func<State, Value, Domain> OutputCommand =
             (s, v) => { s.Output.Value.Add(v); return s; };

@@ -35,7 +35,7 @@ namespace Parser
                 case "If":
                     var prefixExpr = n[0];
                     var result2 = Evaluate(prefixExpr[0], state) as DomainPair; //log eval
-                    var result3 = Utilities.checkBool.Invoke(result2.Fst as Bool).Invoke(state) as DomainPair;
+                    var result3 = Utilities.checkBool.Invoke(result2.Fst).Invoke(state) as DomainPair;
                     var b = result3.Fst as Bool;
 
                     if (b.Value)

@@ -14,29 +14,28 @@ namespace Parser
             switch (n.Label)
             {
                 case "Program":
-                    Domain result1 = null;
+                    Domain programResult = null;
                     for (int i = 0; i < n.Count; i++)
                     {
-                        result1 = Evaluate(n[i], state);
+                        programResult = Evaluate(n[i], state);
                     }
-                    return result1;
+                    return programResult;
 
                 case "VarDecl":
                     
-                    var expr_var = (Evaluate(n[1], state) as DomainPair).Fst as Value;
-                    return Utilities.bindingCommand.Invoke(state, new Ide(n[0].Text), expr_var);
+                    var value = (Evaluate(n[1], state) as DomainPair).Fst as Value;
+                    return Utilities.bindingCommand.Invoke(state, new Ide(n[0].Text), value);
 
 
                 case "output":
                   
-                    var temp1 = Evaluate(n[0], state) as DomainPair;
-                    return Utilities.OutputCommand.Invoke(state, temp1.Fst as Value);
+                    var outputPair = Evaluate(n[0], state) as DomainPair;
+                    return Utilities.OutputCommand.Invoke(state, outputPair.Fst as Value);
 
                 case "If":
-                    var prefixExpr = n[0];
-                    var result2 = Evaluate(prefixExpr[0], state) as DomainPair; //log eval
-                    var result3 = Utilities.checkBool.Invoke(result2.Fst).Invoke(state) as DomainPair;
-                    var b = result3.Fst as Bool;
+                    var condition = Evaluate(n[0][0], state) as DomainPair; //log eval
+                    var checkedCondition = Utilities.checkBool.Invoke(condition.Fst).Invoke(state) as DomainPair;
+                    var b = checkedCondition.Fst as Bool;
 
                     if (b.Value)
                         return Evaluate(n[1], state);
@@ -51,18 +50,17 @@ namespace Parser
 
 
                 case "While":
-                    var prefixExpr2 = n[0];
-                    var result4 = Evaluate(prefixExpr2[0], state) as DomainPair; //log eval
-                    var result5 = Utilities.checkBool.Invoke(result4.Fst).Invoke(state) as DomainPair;
-                    var d = result5.Fst as Bool;
+                    var loopCondition = Evaluate(n[0][0], state) as DomainPair; //log eval
+                    var checkedLoopCondition = Utilities.checkBool.Invoke(loopCondition.Fst).Invoke(state) as DomainPair;
+                    var d = checkedLoopCondition.Fst as Bool;
                     Domain loopResult;
                     if (d.Value)
                     {
 
                         //block
-                        var stateNEW= Evaluate(n[1], state) as State;
+                        var newState = Evaluate(n[1], state) as State;
                         //tick
-                        loopResult = Evaluate(n, stateNEW);
+                        loopResult = Evaluate(n, newState);
                     }
                     else
                     {
@@ -71,12 +69,12 @@ namespace Parser
                     return loopResult;
 
                 case "Block":
-                    Domain result6 = null ;
+                    Domain blockResult = null;
                     for (int i = 0; i < n.Count; i++)
                     {
-                        result6 = Evaluate(n[i], state);
+                        blockResult = Evaluate(n[i], state);
                     }
-                    return result6;
+                    return blockResult;
 
                 case "Expr":
                     switch (n[0].Label)
@@ -102,12 +100,12 @@ namespace Parser
                             switch (n[0][k].Text)
                             {
                                 case "+":
-                                    var exprs1 = left as DomainPair;
-                                    var exprs2 = Evaluate(n[0][k + 1], state) as DomainPair;
+                                    var sumLeft = left as DomainPair;
+                                    var sumRight = Evaluate(n[0][k + 1], state) as DomainPair;
 
-                                    if (exprs1.Fst is Num && exprs2.Fst is Num)
+                                    if (sumLeft.Fst is Num && sumRight.Fst is Num)
                                     {
-                                        int sum = (exprs1.Fst as Num).Value + (exprs2.Fst as Num).Value;
+                                        int sum = (sumLeft.Fst as Num).Value + (sumRight.Fst as Num).Value;
                                         left = Utilities.result.Invoke(new Num(sum)).Invoke(state);
                                         break;
                                     }
@@ -115,19 +113,19 @@ namespace Parser
                                     return new Error(); // failed
 
                                 case "=":
-                                    var exprs3 = left as DomainPair;
-                                    var exprs4 = Evaluate(n[0][k + 1], state) as DomainPair;
+                                    var equalLeft = left as DomainPair;
+                                    var equalRight = Evaluate(n[0][k + 1], state) as DomainPair;
 
-                                    if (exprs3.Fst is Bool && exprs4.Fst is Bool)
+                                    if (equalLeft.Fst is Bool && equalRight.Fst is Bool)
                                     {
-                                        bool res1 = (exprs3.Fst as Bool).Value == ((exprs4.Fst as Bool)).Value;
-                                        left = Utilities.result.Invoke(new Bool(res1)).Invoke(state);
+                                        bool equal = (equalLeft.Fst as Bool).Value == ((equalRight.Fst as Bool)).Value;
+                                        left = Utilities.result.Invoke(new Bool(equal)).Invoke(state);
                                         break;
                                     }
-                                    if (exprs3.Fst is Num && exprs4.Fst is Num)
+                                    if (equalLeft.Fst is Num && equalRight.Fst is Num)
                                     {
-                                        bool res1 = (exprs3.Fst as Num).Value == ((exprs4.Fst as Num)).Value;
-                                        left = Utilities.result.Invoke(new Bool(res1)).Invoke(state);
+                                        bool equal = (equalLeft.Fst as Num).Value == ((equalRight.Fst as Num)).Value;
+                                        left = Utilities.result.Invoke(new Bool(equal)).Invoke(state);
                                         break;
                                     }
 
@@ -142,11 +140,11 @@ namespace Parser
                             switch (n[0][0].Text)
                             {
                                 case "not":
-                                    var prefixExpr3 = n[0][1];
-                                    var result = Evaluate(prefixExpr3.Label == "ParenExpr" ? prefixExpr3[0] : prefixExpr3, state) as DomainPair; //log eval
-                                    var result7 = Utilities.checkBool.Invoke(result.Fst).Invoke(state) as DomainPair;
+                                    var operandExpr = n[0][1];
+                                    var operand = Evaluate(operandExpr.Label == "ParenExpr" ? operandExpr[0] : operandExpr, state) as DomainPair; //log eval
+                                    var checkedOperand = Utilities.checkBool.Invoke(operand.Fst).Invoke(state) as DomainPair;
 
-                                    var o = result7.Fst as Bool;
+                                    var o = checkedOperand.Fst as Bool;
                                     return Utilities.result.Invoke(new Bool(!o.Value)).Invoke(state);
                                 default:
                                     throw new Exception("unsupported unary operation");

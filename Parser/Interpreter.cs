@@ -52,7 +52,7 @@ namespace Parser
 
             //Eval
             var evaluator = new Evaluator3();
-            var resulted = evaluator.Evaluate(ns[0], state);
+            evaluator.Evaluate(ns[0], state);
 
             foreach (Value val in state.Output.Value)
             {

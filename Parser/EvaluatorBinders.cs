@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace Parser
 {
-    class Evaluator3
+    class Evaluator
     {
 
         public Domain Evaluate(Node n, State state)

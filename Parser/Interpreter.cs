@@ -51,7 +51,7 @@ namespace Parser
             var state = new State() { Input = new Input(argConversion), Output = new Output(), Memory = new Memory() };
 
             //Eval
-            var evaluator = new Evaluator3();
+            var evaluator = new Evaluator();
             evaluator.Evaluate(ns[0], state);
 
             foreach (Value val in state.Output.Value)

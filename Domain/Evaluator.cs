@@ -21,7 +21,7 @@ namespace Domain
             switch(n.Label)
             {
                 case "Program":
-                    builder.Append(String.Format("{0}",Evaluate(n[0])));
+                    builder.Append(Evaluate(n[0]));
                     for (int i = 1; i < n.Count; i++)
                     {
                         builder.Append("*");
@@ -33,8 +33,7 @@ namespace Domain
                 case "output":
                     return String.Format("{0} * ( ^ v => ^ m => ^ i => ^ o => ( m ! i ! v & o ) )", Evaluate(n[0]));
                 case "If":
-                    var condExpr = n[0];
-                    return String.Format("{0} * {3} * ( ^ v => ^ m => ^ i => ^ o => v = true then {1} else {2} )", Evaluate(condExpr[0]), Evaluate(n[1]), n.Count == 3 ? Evaluate(n[2]) : "( ^ m => ^ i => ^ o => ( m ! i ! o ) )",checkBool);
+                    return String.Format("{0} * {3} * ( ^ v => ^ m => ^ i => ^ o => v = true then {1} else {2} )", Evaluate(n[0][0]), Evaluate(n[1]), n.Count == 3 ? Evaluate(n[2]) : "( ^ m => ^ i => ^ o => ( m ! i ! o ) )",checkBool);
                 case "Else":
                     return Evaluate(n[0]);
                 case "Block":
@@ -44,9 +43,7 @@ namespace Domain
                         blockBuilder.Append("*");
                         blockBuilder.Append(Evaluate(n[i]));
                     }
-                    var result = blockBuilder.ToString();
-                    blockBuilder.Clear();
-                    return result;
+                    return blockBuilder.ToString();
                 case "Expr":
                     switch(n[0].Label)
                     {

@@ -22,8 +22,7 @@ namespace Domain
 
         public Dictionary<OutputStrings, string> Execute(Dictionary<InputStrings,string> input)
         {
-            var output = executor.Execute(input);
-            return output;
+            return executor.Execute(input);
         }
     }
     public enum InputStrings
